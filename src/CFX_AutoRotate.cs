@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class CFX_AutoRotate : MonoBehaviour {
+public Vector3 rotation;
+public Space space = Space.Self;
+	void Update () {
+		// Rotation is in degrees per second; deltaTime keeps the speed independent of frame rate.
+		this.transform.Rotate(rotation * Time.deltaTime, space);
+	}
+}
