@@ -46,12 +46,10 @@ public class Menu : MonoBehaviour
         mesh.SetActive(false);
         // initial set
         cursor_mat = c_main;
-        // view_info divides rec_, which is still 0 here because it is loaded below, so it leaves
-        // level_my at 0; the lines below then set it from the saved record.
-        view_info();
-
         //recorde
         rec_ = PlayerPrefs.GetFloat("rec_dict");
+        view_info();
+
         // A record from 1000 up to just below 2000 sets neither branch here, but view_info, called
         // above, has already set level_my to 1 for that range.
         if (rec_ < 1000)
