@@ -118,7 +118,7 @@ public class PLcontrol : MonoBehaviour {
 
 	void FixedUpdate () {
 
-		if (dead_ == 0) {
+		if (dead_ == 0 && twoPlayers == false) {
 			if (Input.GetAxis ("Horizontal") < 0){
 				// This is an impulse on every physics step while the axis is held, so the push
 				// scales with the fixed-step rate.
@@ -134,9 +134,9 @@ public class PLcontrol : MonoBehaviour {
 	void Update() {
 
 
-		// Pause is applied only while alive, so the death slow-down below can drive Time.timeScale
-		// without being reset to 1.
-		if (dead_ == 0) {
+		// Pause is applied only while no player of the round has crashed, so the death slow-down
+		// below can drive Time.timeScale without being reset to 1.
+		if (dead_ == 0 && (twoPlayers == false || (MG_.Player.GetComponent<PLcontrol>().dead_ == 0 && MG_.Player2.GetComponent<PLcontrol>().dead_ == 0))) {
 			//пауза игры
 			if (Input.GetKeyDown (KeyCode.P)){
 				// The P key and Resume both toggle between 0 and 1.
