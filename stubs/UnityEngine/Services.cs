@@ -50,7 +50,7 @@ namespace UnityEngine
             values.Clear();
             if (!File.Exists(path)) return;
             foreach (string[] f in File.ReadAllLines(path).Select(l => l.Split('\t')).Where(f => f.Length == 3))
-                values[f[0]] = f[1] == "int" ? int.Parse(f[2], CultureInfo.InvariantCulture) : float.Parse(f[2], CultureInfo.InvariantCulture);
+                values[f[0]] = f[1] == "int" ? (object)int.Parse(f[2], CultureInfo.InvariantCulture) : float.Parse(f[2], CultureInfo.InvariantCulture);
         }
 
         public static int GetInt(string key) => values.TryGetValue(key, out object v) && v is int i ? i : 0;
