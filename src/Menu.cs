@@ -117,6 +117,8 @@ public class Menu : MonoBehaviour
 
         txt_count_buy_mat.text = ("price: "+(count_buy_mat + 1) * 100);
         txt_count_buy_light.text = ("price: " + (count_buy_light + 1) * 150);
+        but_b_mat.interactable = cur_coins >= (count_buy_mat + 1) * 100;
+        but_b_light.interactable = cur_coins >= (count_buy_light + 1) * 150;
 
         // Prices here must match those deducted in buy_magnit, buy_shield and buy_x2: 500, 250 and
         // 750.
@@ -186,8 +188,7 @@ public class Menu : MonoBehaviour
         count_buy_light = PlayerPrefs.GetInt("count_buy_light");
 
         cur_coins = PlayerPrefs.GetInt("all_coins");
-        // Paint and light buttons are enabled here only, from the balance read when this runs, and
-        // Update does not refresh them.
+        // Paint and light buttons follow the balance read here; Update keeps them in step after a buy.
         if (cur_coins >= (count_buy_mat + 1) * 100)
         {
             but_b_mat.interactable = true;
@@ -420,6 +421,7 @@ public class Menu : MonoBehaviour
     {
         Hide_all_light();
         o_light[c_light].SetActive(true);
+        cursor_light = c_light;
     }
     /// <summary>
     /// This assumes o_light has at least 10 entries; a shorter array throws on the missing index.

@@ -501,7 +501,7 @@ public class PLcontrol : MonoBehaviour {
 		//если сталкиваются 
 		if (collision.gameObject.tag == "Wall") {
 			if (shield_active == 0) {
-				Instantiate (decal_coins, new Vector3 (gameObject.transform.position.x, gameObject.transform.position.y, gameObject.transform.position.z), Quaternion.identity);
+				Instantiate (decal_wall, new Vector3 (gameObject.transform.position.x, gameObject.transform.position.y, gameObject.transform.position.z), Quaternion.identity);
 				as_item.PlayOneShot (ac_wall);
 
 				Dead_wall ();

@@ -91,6 +91,8 @@ public class JobTests
         Assert.True(Shown("light_3") && !Shown("light_2"));
         Run("click Clouse_light");
         Assert.True(Shown("light_2") && !Shown("light_3"));
+        Run("click buy_light");
+        Assert.Equal(2, PlayerPrefs.GetInt("cur_light"));
     }
 
     [Fact]

@@ -14,6 +14,7 @@ public class RuleTests
         Run("click buy_light", "click buy_light");
         Assert.Equal("250 coins", Text("txt_coins_all"));
         Assert.Equal("price: 450", Text("txt_count_buy_light"));
+        Assert.False(On("buy_light"));
     }
 
     [Theory]
