@@ -15,8 +15,8 @@ public class RCC_AIBrakeZonesContainer : MonoBehaviour {
             // offset is not shown.
             Gizmos.matrix = brakeZones[i].transform.localToWorldMatrix;
             Gizmos.color = new Color(1f, 0f, 0f, .25f);
-            Vector3 center = brakeZones[i].GetComponent<BoxCollider>().size;
-            Gizmos.DrawCube(Vector3.zero, center);
+            Vector3 size = brakeZones[i].GetComponent<BoxCollider>().size;
+            Gizmos.DrawCube(Vector3.zero, size);
 
         }
 
