@@ -501,7 +501,7 @@ public class PLcontrol : MonoBehaviour {
 		//если сталкиваются 
 		if (collision.gameObject.tag == "Wall") {
 			if (shield_active == 0) {
-				Instantiate (decal_wall, new Vector3 (gameObject.transform.position.x, gameObject.transform.position.y, gameObject.transform.position.z), Quaternion.identity);
+				Instantiate (decal_wall, gameObject.transform.position, Quaternion.identity);
 				as_item.PlayOneShot (ac_wall);
 
 				Dead_wall ();
@@ -517,9 +517,7 @@ public class PLcontrol : MonoBehaviour {
 				as_item.PlayOneShot (ac_wall_destroy);
 
 				foreach (ContactPoint contact in collision.contacts) {
-					Vector3 curPosition = contact.point;
-
-					Instantiate (decal_wall, new Vector3 (curPosition.x, curPosition.y, curPosition.z), Quaternion.identity);
+					Instantiate (decal_wall, contact.point, Quaternion.identity);
 					Destroy (collision.gameObject);
 				}
 			}
@@ -579,7 +577,7 @@ public class PLcontrol : MonoBehaviour {
 
 			view_add_coins ();
 
-			Instantiate (decal_coins, new Vector3 (gameObject.transform.position.x, gameObject.transform.position.y, gameObject.transform.position.z), Quaternion.identity);
+			Instantiate (decal_coins, gameObject.transform.position, Quaternion.identity);
 
 			as_item.PlayOneShot (ac_coins);
 
@@ -593,7 +591,7 @@ public class PLcontrol : MonoBehaviour {
 				shield_count++;
 				txt_shield.text = "" + shield_count + "/" + lvl_;
 
-				Instantiate (decal_shild, new Vector3 (gameObject.transform.position.x, gameObject.transform.position.y, gameObject.transform.position.z), Quaternion.identity);
+				Instantiate (decal_shild, gameObject.transform.position, Quaternion.identity);
 
 				as_item.PlayOneShot (ac_shield);
 				Destroy (other.gameObject);
@@ -605,7 +603,7 @@ public class PLcontrol : MonoBehaviour {
 				magneto_count++;
 				txt_magnet.text = "" + magneto_count + "/" + lvl_;
 
-				Instantiate (decal_magnet, new Vector3 (gameObject.transform.position.x, gameObject.transform.position.y, gameObject.transform.position.z), Quaternion.identity);
+				Instantiate (decal_magnet, gameObject.transform.position, Quaternion.identity);
 
 				as_item.PlayOneShot (ac_magnit);
 				Destroy (other.gameObject);
@@ -617,7 +615,7 @@ public class PLcontrol : MonoBehaviour {
 				x2_count++;
 				txt_x2.text = "" + x2_count + "/" + lvl_;
 
-				Instantiate (decal_x2, new Vector3 (gameObject.transform.position.x, gameObject.transform.position.y, gameObject.transform.position.z), Quaternion.identity);
+				Instantiate (decal_x2, gameObject.transform.position, Quaternion.identity);
 
 				as_item.PlayOneShot (ac_x2);
 				Destroy (other.gameObject);
